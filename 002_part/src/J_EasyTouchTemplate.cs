@@ -1,0 +1,13 @@
+using UnityEngine;
+
+[System.Serializable]
+public class J_EasyTouchTemplate : MonoBehaviour
+{
+	/// <summary>
+	/// Unity does not invoke Main itself; it runs only when called.
+	/// </summary>
+	public void Main()
+	{
+	}
+	
+}
