@@ -35,6 +35,7 @@ public class Functions {
 				mainData[tmp++] = data[i, j];
 			}
 		}
+		offset = tmp;
 	}
 	
 	/// <summary>
@@ -64,6 +65,7 @@ public class Functions {
 				arr[i, j] = mainData[tmp++];
 			}
 		}
+		offset = tmp;
 
 		return arr;
 	}

@@ -24,9 +24,9 @@ public class Inventory : MonoBehaviour
 	
 	// Use this for initialization
 	void Start () {
+		Pickaxe.UpdatePickaxe();
 		UpdateInventory();
 		UpdatePickaxeCraftText();
-		Pickaxe.UpdatePickaxe();
 	}
 	
 	public float craftTime;

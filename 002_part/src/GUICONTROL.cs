@@ -2,6 +2,7 @@ using UnityEngine;
 
 [System.Serializable]
 public partial class GUICONTROL : MonoBehaviour {
+	public GameObject menu;
 	public void loadMenu() => menu.SetActive(true);
     public void closeMenu() => menu.SetActive(false);
     /// <summary>

@@ -2,6 +2,9 @@ using UnityEngine;
 
 [System.Serializable]
 public partial class bord : MonoBehaviour {
+	public Camera cam;
+	// 1: the bottom-left corner of the screen, 2: the bottom-right.
+	public int type;
 	    public void Start() 
 		{
         cam = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
