@@ -37,8 +37,6 @@ public static class Host {
 			case "show": Show(); break;
 			case "pause": SendToAll("OnApplicationPause"); break;
 			case "quit": SendToAll("OnApplicationQuit"); return false;
-			case null: break;
-			default: Console.WriteLine("Unknown command: " + words[0]); break;
 		}
 		if(Application.levelToLoad != null) {
 			string level = Application.levelToLoad;
