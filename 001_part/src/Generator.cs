@@ -121,9 +121,10 @@ public class Generator : MonoBehaviour
 				}
 			}
 
+			return true;
 		}
 		
-		return true;
+		return false;
 	}
 	
 	static void PopulateOre(Block type, int minDepth, float population) {

@@ -211,7 +211,7 @@ public class Inventory : MonoBehaviour
 			
 			Pickaxe nextPick = Pickaxe.GetNextPick();
 			
-			// The requirement is checked here, but the items are taken only when the timer ends.
+			// The requirement is checked here and again when the timer ends, when the items are taken.
 			if(Pickaxe.GetNextPick() != null && GetItemAmount(nextPick.blockType) >= Pickaxe.GetNextPick().craftReq)
 			{
 				crafting = true;
@@ -303,9 +303,12 @@ public class Inventory : MonoBehaviour
 				
 				if(newPick != null)
 				{
-					RemoveItems(newPick.blockType, Pickaxe.GetNextPick().craftReq);
-					Pickaxe.current = Pickaxe.GetNextPick();
-					Pickaxe.UpdatePickaxe();
+					// The items may have been used during the countdown: then the pickaxe is not made.
+					if(GetItemAmount(newPick.blockType) >= newPick.craftReq) {
+						RemoveItems(newPick.blockType, Pickaxe.GetNextPick().craftReq);
+						Pickaxe.current = Pickaxe.GetNextPick();
+						Pickaxe.UpdatePickaxe();
+					}
 					SkipCraftingButton.SetActive(false);
 					crafting = false;
 					UpdatePickaxeCraftText();
