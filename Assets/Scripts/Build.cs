@@ -31,7 +31,7 @@ public class Build : MonoBehaviour
 
 		// PlayerPrefs.GetInt gives 0 for a missing key, so reading before the first-run defaults
 		// are written still gives 0.
-		count = (PlayerPrefs.GetInt ("bcount")); 
+		count = PlayerPrefs.GetInt ("bcount"); 
 		if (!PlayerPrefs.HasKey("Ran Before"))
 		{
 			PlayerPrefs.SetInt("bcount",0);
@@ -51,7 +51,6 @@ public class Build : MonoBehaviour
 
 	public void createBlock (int x, int y, int texture, int count)
 	{
-		GameObject temp;
 	}
 
 	/// <summary>

@@ -28,14 +28,11 @@ public class Functions {
 		AddToBytesArray(mainData, len1, ref offset);
 		AddToBytesArray(mainData, len2, ref offset);
 		
-		int tmp = offset;
-		
 		for(int i = 0; i < length; i++) {
 			for(int j = 0; j < length2; j++) {
-				mainData[tmp++] = data[i, j];
+				mainData[offset++] = data[i, j];
 			}
 		}
-		offset = tmp;
 	}
 	
 	/// <summary>
@@ -58,14 +55,11 @@ public class Functions {
 		
 		byte[,] arr = new byte[length, length2];
 		
-		int tmp = offset;
-		
 		for(int i = 0; i < length; i++) {
 			for(int j = 0; j < length2; j++) {
-				arr[i, j] = mainData[tmp++];
+				arr[i, j] = mainData[offset++];
 			}
 		}
-		offset = tmp;
 
 		return arr;
 	}

@@ -115,9 +115,9 @@ public class Inventory : MonoBehaviour
 			text.color = Color.clear;
 			
 			if(itemIndex >= 0) {
-				InventoryItem inventory = (InventoryItem) items[itemIndex];
-				Block block = inventory.GetBlock();
-				int amount = inventory.GetAmount();
+				InventoryItem item = (InventoryItem) items[itemIndex];
+				Block block = item.GetBlock();
+				int amount = item.GetAmount();
 				image.sprite = block.sprite;
 				text.color = Color.black;
 				text.text = amount.ToString();
@@ -137,17 +137,17 @@ public class Inventory : MonoBehaviour
 		// which selects it and moves it to slot 1. A slot past the list does nothing.
 		int itemIndex = items.Count - buttonId;
 		if(itemIndex >= 0) {
-			InventoryItem inventory = (InventoryItem) items[itemIndex];
+			InventoryItem item = (InventoryItem) items[itemIndex];
 			items.RemoveAt(itemIndex);
-			AddItems(inventory.GetBlock(), inventory.GetAmount());
+			AddItems(item.GetBlock(), item.GetAmount());
 		}
 	}
 
 	public void UpdatePickaxeCraftText()
 	{
 		GameObject craftingMenuButton = CraftingGameObject.transform.Find("CraftingButton2").gameObject;
-		GameObject CraftingMenuButtonText = craftingMenuButton.transform.Find("Text").gameObject;
-		Text buttonText = (Text) CraftingMenuButtonText.GetComponent("Text");    
+		GameObject craftingMenuButtonText = craftingMenuButton.transform.Find("Text").gameObject;
+		Text buttonText = (Text) craftingMenuButtonText.GetComponent("Text");    
 		
 		if(!crafting) {
 			if(Pickaxe.GetNextPick() != null) {

@@ -41,11 +41,7 @@ public class Pickaxe{
 	/// </summary>
 	public static Pickaxe GetNextPick()
 	{
-		byte id = current.id;
-		Pickaxe pick = FromID ((byte)(id + 1));
-
-
-		return pick;
+		return FromID ((byte)(current.id + 1));
 	}
 
 	public static void UpdatePickaxe()
